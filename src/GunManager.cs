@@ -204,9 +204,7 @@ public class GunManager : MonoBehaviour
 
     public void RefillGuns()
     {
-        // backupGunIndex is a slot index (0 or 1) but RefillAmmo reads it as a gunList index, so
-        // which gun it refills depends on gunList order.
-        RefillAmmo(backupGunIndex);
+        RefillAmmo(System.Array.IndexOf(gunList, playerGuns[backupGunIndex]));
 
         currentScript.ammoReserve = currentScript.ammoReserveMax;
         currentScript.mag = currentScript.magSize;
