@@ -87,7 +87,7 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         // The upper bound is exclusive for whole numbers and inclusive for floats.
-        public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
+        public static int Range(int min, int max) => random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 }

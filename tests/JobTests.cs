@@ -68,6 +68,7 @@ public class JobTests
         Assert.Equal(29, rifle.mag);
         Play.Run(60, "Fire1");
         Assert.InRange(rifle.mag, 19, 21);
+        Assert.Equal(6, pistol.mag);
         rifle.mag = 0;
         Play.Run(120);
         Play.Run(20, "Fire1");
