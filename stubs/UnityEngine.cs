@@ -329,6 +329,7 @@ namespace UnityEngine
             }
             destroying.Clear();
             routines.RemoveAll(r => r.owner.gameObject.destroyed);
+            started.RemoveWhere(b => b.gameObject.destroyed);
         }
 
         // OnTriggerEnter2D to both objects when two circles begin to overlap and one of them has a Rigidbody2D.
