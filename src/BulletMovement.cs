@@ -28,7 +28,7 @@ public class BulletMovement : MonoBehaviour
         rb.velocity = transform.right * bulletSpeed;
 
         // Check distance for despawning
-        if (Vector3.Distance(transform.position, playerTransform.position) > maxDistance)
+        if (Vector3.Distance(transform.position, initialPosition) > maxDistance)
         {
             Destroy(gameObject);
         }

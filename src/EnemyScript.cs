@@ -85,8 +85,8 @@ public class EnemyScript : MonoBehaviour
     void Update()
     {
         // While the nuke flag holds, Die is started every frame until the object is destroyed; no
-        // kill points are awarded on this path.
-        if(gameManager.isNuke)
+        // kill points are awarded on this path. A zombie already at zero health dies below instead.
+        if(gameManager.isNuke && currentHealth > 0)
         {
             StartCoroutine(Die());
         }

@@ -88,7 +88,7 @@ public class GameManagerScript : MonoBehaviour
         {
             if (gameOverMusic != null) 
             {
-                gameOverMusic.PlayScheduled(2);
+                gameOverMusic.PlayScheduled(AudioSettings.dspTime + 2);
             }
             isDead=true;
             gameOverText.enabled=true;

@@ -200,6 +200,11 @@ namespace UnityEngine
         public void PlayScheduled(double time) { isPlaying = true; }
     }
 
+    public static class AudioSettings
+    {
+        public static double dspTime => Time.time;
+    }
+
     public class Sprite : Object { }
 
     public class SpriteRenderer : Component

@@ -219,11 +219,12 @@ public class JobTests
         Assert.Same(barrier.boardSprites[6], barrier.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(200, player.points);
 
+        Play.Find<EnemyScript>().TakeDamage(1000); // shot dead in the frame the nuke lands
         game.ActivatePowerUp(1);
         Play.Run(2);
         Assert.Empty(GameObject.FindObjectsOfType<EnemyScript>());
         Assert.Equal(1, game.zombiesKilled);
-        Assert.Equal(600, player.points);
+        Assert.Equal(660, player.points);
         Play.Run(30);
         Assert.False(game.isNuke);
 
@@ -244,14 +245,14 @@ public class JobTests
         EnemyScript zombie = Play.Find<EnemyScript>();
         zombie.TakeDamage(1);
         Play.Run(1);
-        Assert.Equal(720, player.points); // a hit and a kill, doubled
+        Assert.Equal(780, player.points); // a hit and a kill, doubled
         Assert.Equal(2, game.zombiesKilled);
         Play.Run(1800);
         Assert.False(game.isInstaKill);
         Assert.False(game.isDoublePoints);
         Assert.Equal(950, box.price);
         player.AddPoints(10);
-        Assert.Equal(730, player.points);
+        Assert.Equal(790, player.points);
     }
 
     [Fact]
