@@ -145,12 +145,12 @@ public class EnemyScript : MonoBehaviour
         }
 
 
-        Vector3 targetDirection = path.vectorPath[currentPathWaypoint];
-        Vector3 rotation = targetDirection - transform.position;
+        Vector3 targetPosition = path.vectorPath[currentPathWaypoint];
+        Vector3 direction = targetPosition - transform.position;
 
 
         // Minus 90 degrees because the sprite faces up (+Y) while Atan2 measures from +X.
-        float angle = Mathf.Atan2(rotation.y, rotation.x) * Mathf.Rad2Deg - 90f;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - 90f;
         Quaternion rotAngle = Quaternion.AngleAxis(angle, Vector3.forward);
 
         // Smoothly rotate towards the target rotation over time
@@ -162,9 +162,9 @@ public class EnemyScript : MonoBehaviour
 
         singleStep = movementSpeed * Time.deltaTime; 
 
-        transform.position = Vector2.MoveTowards(transform.position, targetDirection, singleStep);
+        transform.position = Vector2.MoveTowards(transform.position, targetPosition, singleStep);
 
-        float distance = Vector2.Distance(rb.position, targetDirection);
+        float distance = Vector2.Distance(rb.position, targetPosition);
 
         // With nextWaypointDist 6 the zombie skips ahead to the next path node once within 6
         // units, which smooths corners.
@@ -191,10 +191,10 @@ public class EnemyScript : MonoBehaviour
         float singleStep = movementSpeed * Time.deltaTime;
 
         // Calculate the direction from zombie to waypoint
-        Vector3 rotation = currentWaypoint.position - transform.position;
+        Vector3 direction = currentWaypoint.position - transform.position;
 
         // Calculate the angle between the zombie and the waypoint
-        float angle = Mathf.Atan2(rotation.y, rotation.x) * Mathf.Rad2Deg - 90f;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - 90f;
 
         // Set the rotation of the zombie to face the waypoint
         transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
@@ -274,11 +274,8 @@ public class EnemyScript : MonoBehaviour
         // Only indices 0 to 4 can drop, so powerUps needs at least five entries and power-up 5
         // never drops from a kill.
         int rand = Random.Range(0,5);
-        GameManagerScript gameManager = FindObjectOfType<GameManagerScript>();
 
-        Quaternion rot = Quaternion.Euler(Vector3.zero);
-
-        Instantiate(gameManager.powerUps[rand],transform.position,rot);
+        Instantiate(gameManager.powerUps[rand],transform.position,Quaternion.identity);
     }
 
     // When the zombie hits the player, the zombie finishes its attack, then deals damage after some cooldown
@@ -290,9 +287,7 @@ public class EnemyScript : MonoBehaviour
             // in contact deals no further damage.
             if (currentCooldown <= 0 && ZombieState.ChasePlayer == state)
             {
-                GameObject playerInstance = player.gameObject;
-                PlayerMovement playerScript = playerInstance.GetComponent<PlayerMovement>();
-                playerScript.HurtPlayer();
+                playerPoint.HurtPlayer();
                 currentCooldown = damageCooldown;
             }
         }
