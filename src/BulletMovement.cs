@@ -10,13 +10,11 @@ public class BulletMovement : MonoBehaviour
     public float maxDistance = 50f; // Max distance before despawn
     public float damage = 10f;
     private Rigidbody2D rb;
-    private Transform playerTransform;
     private Vector3 initialPosition;
 
     void Start()
     {
         rb = GetComponent<Rigidbody2D>();
-        playerTransform = GameObject.Find("Player").transform; // Replace "Player" with your player object name
         initialPosition = transform.position;
 
     }

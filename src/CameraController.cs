@@ -14,9 +14,9 @@ public class CameraController : MonoBehaviour
     {
         //This code is for locking camera to a specific aspect ratio
         rb = GetComponent<Rigidbody>();
-        Resolution minimumResolution = Screen.currentResolution;
+        Resolution resolution = Screen.currentResolution;
         // Aspect comes from the monitor's current resolution, not the game window size.
-        Camera.main.aspect = (float)minimumResolution.width/(float)minimumResolution.height;
+        Camera.main.aspect = (float)resolution.width/resolution.height;
     }
 
     // Update is called once per frame

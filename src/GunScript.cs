@@ -156,8 +156,7 @@ public class GunScript : MonoBehaviour
 
     IEnumerator Shoot()
     {   
-        Quaternion adjustedRotation = this.bulletSpawnPoint.rotation;
-        GameObject bullet = Instantiate(bulletPrefab, bulletSpawnPoint.position, adjustedRotation);
+        GameObject bullet = Instantiate(bulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
         bullet.GetComponent<BulletMovement>().damage = damage;
         Rigidbody2D rb = bullet.GetComponent<Rigidbody2D>();
         rb.velocity = bullet.transform.right * bulletSpeed;
@@ -188,8 +187,6 @@ public class GunScript : MonoBehaviour
         for(int i=0; i!=10; i++)
         {
                 
-            Quaternion randRotation = bulletSpawnPoint.rotation;
-
             float spreadAngle = 0;
 
             if(isShotgun)
@@ -199,7 +196,7 @@ public class GunScript : MonoBehaviour
                 spreadAngle = Random.Range(-shotgunSpread / 2f, shotgunSpread / 2f);
             }
 
-            randRotation = Quaternion.Euler(0, 0, parentRotation + spreadAngle);
+            Quaternion randRotation = Quaternion.Euler(0, 0, parentRotation + spreadAngle);
 
             GameObject bullet = Instantiate(bulletPrefab, bulletSpawnPoint.position, randRotation);
             bullet.GetComponent<BulletMovement>().damage = damage;
