@@ -16,7 +16,7 @@ public class GameManagerScript : MonoBehaviour
     public float zombieHealth = 50;
     public int zombiesSpawned;
     public int zombiesKilled;
-    float cooldownR;
+    float roundCooldown;
     [SerializeField]
     private float cooldownReset = 10f;
     public List<SpawnBarrier> spawnBarriers=new List<SpawnBarrier> ();
@@ -62,18 +62,18 @@ public class GameManagerScript : MonoBehaviour
                 roundChange.Play();
             }
             roundIsChanging=true;
-            cooldownR -= Time.deltaTime;
+            roundCooldown -= Time.deltaTime;
             Debug.Log("All zombies killed");
             Debug.Log("Cooldown: " + currentCooldown);
 
-            if (cooldownR <= 0f)
+            if (roundCooldown <= 0f)
             {
                 Debug.Log("Starting next round.");
                
                 StartNextRound();
 
             }
-            else if (cooldownR > 0)
+            else if (roundCooldown > 0)
             {
                 roundText.color = Color.white;
             }
@@ -125,7 +125,7 @@ public class GameManagerScript : MonoBehaviour
         zombiesSpawned = 0;
         zombiesKilled = 0;
         roundIsChanging=false;
-        cooldownR = cooldownReset;
+        roundCooldown = cooldownReset;
         // Stats are raised before spawning, so round 1 already gets health 150 and 10 zombies with
         // the defaults 50 and 6.
         SetRoundStats();
